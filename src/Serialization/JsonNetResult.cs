@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
+using System.Web;
 using System.Web.Mvc;
 using System.Text;
 using Newtonsoft.Json;
