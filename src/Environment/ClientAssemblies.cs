@@ -24,24 +24,9 @@ namespace Jade.Client.Environment
         public IEnumerable<Type> GetTypes<T>()
         {
             return _Assemblies
-                .SelectMany(LoadableTypes)
+                .SelectMany(a => a.GetTypes())
                 .Where(t => t.IsClass && !t.IsAbstract && typeof(T).IsAssignableFrom(t))
                 .ToList();
-        }
-
-        /// <summary>
-        /// An assembly whose references are missing still yields the types that did load.
-        /// </summary>
-        private static IEnumerable<Type> LoadableTypes(Assembly assembly)
-        {
-            try
-            {
-                return assembly.GetTypes();
-            }
-            catch (ReflectionTypeLoadException e)
-            {
-                return e.Types.Where(t => t != null);
-            }
         }
     }
 }
