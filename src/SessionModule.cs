@@ -61,9 +61,9 @@ namespace Jade.Client.Web
             {
                 // Matching is exact, so an accept type with parameters such as a quality value
                 // does not match.
-                foreach (var accpetType in request.AcceptTypes)
+                foreach (var acceptType in request.AcceptTypes)
                 {
-                    if (_acceptTypes.Contains(accpetType))
+                    if (_acceptTypes.Contains(acceptType))
                     { return; }
                 }
             }
