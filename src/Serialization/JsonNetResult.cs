@@ -83,7 +83,7 @@ namespace Jade.Client.Web.Serialization
         /// and every key reads and writes the same single value.
         /// </summary>
         [IndexerName("Encode")]
-        public object this[string p1]
+        public object this[string key]
         {
             get
             {
