@@ -42,15 +42,15 @@ namespace Jade.Client.Web
 
         public static void Add()
         {
-            HttpCookie obj;
+            HttpCookie cookie;
 
             // Quotes are stripped so the value is the bare ISO date text, e.g.
             // 2020-01-01T10:00:00Z rather than a quoted JSON string.
-            obj = new HttpCookie("Last-Request", JsonConvert.SerializeObject(DateTime.UtcNow).Replace("\"", ""));
-            obj.Path =  string.Format("/{0}", ClientEnvironment.VirtualDirectory);
+            cookie = new HttpCookie("Last-Request", JsonConvert.SerializeObject(DateTime.UtcNow).Replace("\"", ""));
+            cookie.Path =  string.Format("/{0}", ClientEnvironment.VirtualDirectory);
             // Left readable from script so page code can read the time.
-            obj.HttpOnly = false;
-            HttpContext.Current.Response.Cookies.Add(obj);
+            cookie.HttpOnly = false;
+            HttpContext.Current.Response.Cookies.Add(cookie);
         }
     }
 }
