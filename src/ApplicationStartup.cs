@@ -20,7 +20,7 @@ namespace Jade.Client.Web
         {
             Configure(app);
 
-            GetAllApplicationStartUps(app);
+            ConfigureApplicationStartUps(app);
         }
 
         public abstract void Configure(IAppBuilder app);
@@ -29,7 +29,7 @@ namespace Jade.Client.Web
         /// Instantiates each IApplicationStartUp found in the client assemblies and configures it
         /// on the same app.
         /// </summary>
-        private void GetAllApplicationStartUps(IAppBuilder app)
+        private void ConfigureApplicationStartUps(IAppBuilder app)
         {
             var types = ClientEnvironment.Assemblies.GetTypes<IApplicationStartUp>();
             IApplicationStartUp toLoad = null;
